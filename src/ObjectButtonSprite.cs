@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class ObjectButtonSprite : TouchObject 
+{
+	public string[] stateNames = new string[] {"off", "on"};
+	
+	private int stateNum = 0;
+	
+	private SpriteTextureMap2D spr;
+	
+	private void Awake()
+	{
+		spr = gameObject.GetComponent<SpriteTextureMap2D>();
+	}
+	
+	protected override void onTapAction()
+	{
+		if(enabled)
+			updateState();
+	}
+	
+	private void updateState()
+	{
+		setState(stateNum + 1);
+	}
+	
+	private void setState(int n)
+	{
+		stateNum = n;
+		
+		if(stateNum >= stateNames.Length)
+			stateNum = 0;
+		
+		spr.setPictureName(stateNames[stateNum]);
+	}
+
+	public bool isPressed(){
+		
+		bool tmp = false;
+		
+		if(stateNum > 0)
+			tmp = true;
+		
+		return tmp;
+	}
+
+	protected override void CatchMessage(string message)
+	{
+		if(message == onTapMessage + "-OFF")
+			setState(0);
+		
+		if(message == onTapMessage + "-ON")
+			setState(1);
+	}
+	
+	private void deleteState(GameObject obj)
+	{
+		PUBLIC.Delete(obj);
+	}
+}
