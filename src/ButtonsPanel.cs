@@ -39,10 +39,10 @@ public class ButtonsPanel : MonoBehaviour
 		
 		if(!isNext){
 			buttonNext.setAlpha(0.3f);
-			buttonNext.freeze();
+			buttonNext.GetComponent<TouchObject>().freeze();
 		}else{
 			buttonNext.setAlpha(1);
-			buttonNext.unfreeze();
+			buttonNext.GetComponent<TouchObject>().unfreeze();
 		}
 		
 		
