@@ -188,8 +188,8 @@ public class ObjectSliderSprite : TouchObject {
 		
 		GameObject texturePrefab = new GameObject();
 								
-		texturePrefab.renderer.sharedMaterial=mat;	
 		texturePrefab.AddComponent<SpriteTextureMap2D>();
+		texturePrefab.renderer.sharedMaterial=mat;	
 		SpriteTextureMap2D texMap=texturePrefab.GetComponent<SpriteTextureMap2D>();
 		texMap.setPictureName(picName);								
 				
@@ -198,6 +198,7 @@ public class ObjectSliderSprite : TouchObject {
 			obj=Instantiate(texturePrefab,transform.position,transform.rotation) as GameObject;						
 			obj.transform.parent=transform;
 		}	
+		deleteSlide(texturePrefab);
 		
 		return obj;
 	}
