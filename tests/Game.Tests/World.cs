@@ -33,6 +33,16 @@ static class World
 		return PUBLIC.game;
 	}
 
+	// A sprite with a BoxCollider under ROOT at (x, y), given a T.
+	public static T Put<T>(string picture, float x, float y = 200) where T : Component
+	{
+		GameObject obj = ResourceManager.createSprite("interface", picture);
+		obj.AddComponent<BoxCollider>();
+		obj.transform.position = new Vector3(x, y, 0);
+		obj.transform.parent = PUBLIC.ROOT.transform;
+		return obj.AddComponent<T>();
+	}
+
 	public static TouchObject Target(int i) { return GameObject.FindGameObjectsWithTag("CRASH")[i].GetComponent<TouchObject>(); }
 
 	public static TouchObject Button(string message)
@@ -53,9 +63,10 @@ static class World
 	}
 
 	// The pictures under obj from left to right, each by what follows its last hyphen: "num-4.png" gives "4".
-	public static string Shown(GameObject obj)
+	public static string Shown(UnityEngine.Object obj)
 	{
-		return string.Concat(obj.GetComponentsInChildren<SpriteTextureMap2D>().OrderBy(s => s.transform.position.x)
+		GameObject tree = obj as GameObject ?? ((Component)obj).gameObject;
+		return string.Concat(tree.GetComponentsInChildren<SpriteTextureMap2D>().OrderBy(s => s.transform.position.x)
 			.Select(s => s.getPictureName().Split('.')[0]).Select(p => p.Substring(p.LastIndexOf('-') + 1)));
 	}
 
