@@ -16,7 +16,8 @@ public class Sprite2D : MonoBehaviour
 	
 	public void UpdateMesh()
 	{
-		Vector2 texSize = new Vector2(Size.x, Size.y);
+		// without a texture the pixels are kept, as SpriteTextureMap2D does
+		Vector2 texSize = Vector2.one;
 		
 		if(renderer.sharedMaterial != null && renderer.sharedMaterial.mainTexture != null)
 			texSize = new Vector2(renderer.sharedMaterial.mainTexture.width, renderer.sharedMaterial.mainTexture.height);
