@@ -56,10 +56,11 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			IEnumerable<Object> found = type == typeof(GameObject) ? Scene.objects.ToList()
-				: Scene.objects.SelectMany(g => g.components).Where(type.IsInstanceOfType).ToList();
-			Object[] result = (Object[])Array.CreateInstance(type, found.Count());
-			found.ToArray().CopyTo(result, 0);
+			Object[] found = (type == typeof(GameObject) ? Scene.objects.Cast<Object>()
+				: Scene.objects.SelectMany(g => g.components).Where(type.IsInstanceOfType)).ToArray();
+			// An array of that element type, as Unity gives: TouchObject casts it to GameObject[].
+			Object[] result = (Object[])Array.CreateInstance(type, found.Length);
+			found.CopyTo(result, 0);
 			return result;
 		}
 	}
