@@ -6,8 +6,6 @@ using Xunit;
 // Jobs 14 to 18: explosions, falling, fade and target, clouds and smoke, localized pictures.
 public class ObjectTests
 {
-	static string Tap(float x, float y = 200) { return World.Output(() => Program.Tap(new Vector3(x, y, 0))); }
-
 	static void Run(float seconds) { Host.FramesUntil(() => false, seconds); }
 
 	static int Count<T>() where T : Component { return GameObject.FindObjectsOfType(typeof(T)).Length; }
@@ -21,7 +19,7 @@ public class ObjectTests
 		bomb.pieceName = "piece";
 		bomb.pieceNumber = 5;
 		bomb.pieceLifeTime = 1;
-		Tap(0);
+		World.Tap(0);
 		Assert.True(bomb == null);
 		ObjectFall piece = PUBLIC.ROOT.GetComponentsInChildren<ObjectFall>()[0];
 		Assert.Equal(5, Count<ObjectFall>());
@@ -54,7 +52,7 @@ public class ObjectTests
 		crash.crashSpriteName = "stars-0";
 		crash.onTapMessage = "CRASH";
 		crash.gameObject.AddComponent<AudioSource>().clip = new AudioClip { length = 0.5f };
-		Assert.Contains("ROOT catched message: CRASH", Tap(0));
+		Assert.Contains("ROOT catched message: CRASH", World.Tap(0));
 		Assert.False(crash.renderer.enabled || crash.collider.enabled);
 		Assert.Equal(4, PUBLIC.game.GetComponentsInChildren<ObjectFallSimple>().Length);
 		Assert.Contains(PUBLIC.ROOT.GetComponentsInChildren<SpriteTextureMap2D>(), s => s.getPictureName() == "stars-0.png");
@@ -83,7 +81,7 @@ public class ObjectTests
 		blast.pieceName = "numBrown-";
 		blast.pieceNTo = 9;
 		blast.pieceNumber = 3;
-		Tap(0);
+		World.Tap(0);
 		Assert.True(blast == null);
 		ObjectFall[] pieces = ((ObjectFall[])GameObject.FindObjectsOfType(typeof(ObjectFall))).Where(p => p.name.Contains(" piece")).ToArray();
 		Assert.Equal(3, pieces.Length);
@@ -153,7 +151,7 @@ public class ObjectTests
 		Assert.True(rigid.rigidbody.angularVelocity.z > 0);
 		Input.mouseButton = false;
 		Host.Frame();
-		Tap(200);
+		World.Tap(200);
 		Run(0.5f);
 		Assert.True(sink.transform.position.z > 0);
 		Assert.True(sink.transform.localScale.x < 1);
@@ -170,7 +168,7 @@ public class ObjectTests
 		fade.fadeTime = 0.5f;
 		ObjectFade told = World.Put<ObjectFade>("num-2", -200);
 		told.messageToStart = "FADE";
-		Tap(-300);
+		World.Tap(-300);
 		Assert.Equal("Unlit/Transparent Extra", fade.renderer.material.shader.name);
 		Assert.InRange(fade.renderer.material.color.a, 0.5f, 0.99f);
 		Assert.Contains("ROOT catched message: FADED", World.Output(() => Run(0.6f)));
@@ -184,7 +182,7 @@ public class ObjectTests
 		called.messageToStart = "GROW";
 		called.onTapMessage = "GREW";
 		Host.Frame();
-		Tap(0);
+		World.Tap(0);
 		Assert.Contains("ROOT catched message: GREW", World.Output(() => World.Say("GROW")));
 		hit.transform.SendMessage("OnCollisionEnter", new Collision());
 		Assert.All(new[] { tapped, called }, t => Assert.InRange(t.transform.localScale.x, 1.4f, 1.5f));
@@ -211,7 +209,7 @@ public class ObjectTests
 		Run(1);
 		Assert.Equal(4, puffs.Length);
 		Assert.All(puffs, p => Assert.InRange((p.localPosition - places[Array.IndexOf(puffs, p)]).magnitude, 0, 20));
-		Tap(0);
+		World.Tap(0);
 		Run(1);
 		Assert.All(puffs, p => Assert.True(p.localPosition.magnitude > 150));
 

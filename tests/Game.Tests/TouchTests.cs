@@ -6,8 +6,6 @@ using Xunit;
 // Jobs 8 to 13: touch, buttons, flipbooks, AnimationCaders, ObjectAnimator and ObjectStates.
 public class TouchTests
 {
-	static string Tap(float x, float y = 200) { return World.Output(() => Program.Tap(new Vector3(x, y, 0))); }
-
 	// What obj shows after each of n frames of dt.
 	static string Run(Component obj, int n, float dt = 0.1f)
 	{
@@ -23,19 +21,19 @@ public class TouchTests
 		far.onTapMessage = "FAR";
 		near.onTapMessage = "NEAR";
 		near.transform.position = new Vector3(0, 200, -5);
-		Assert.Contains("ROOT catched message: NEAR", Tap(24));
+		Assert.Contains("ROOT catched message: NEAR", World.Tap(24));
 		near.freeze();
-		Assert.Contains("ROOT catched message: FAR", Tap(24));
+		Assert.Contains("ROOT catched message: FAR", World.Tap(24));
 		far.renderer.enabled = false;
-		Assert.DoesNotContain("catched", Tap(0));
+		Assert.DoesNotContain("catched", World.Tap(0));
 
 		TouchObject ball = new GameObject().AddComponent<TouchObject>();
 		ball.gameObject.AddComponent<SphereCollider>();
 		ball.transform.position = new Vector3(200, 200, 0);
 		ball.transform.parent = PUBLIC.ROOT.transform;
 		ball.onTapMessage = "BALL";
-		Assert.Contains("ROOT catched message: BALL", Tap(219));
-		Assert.DoesNotContain("BALL", Tap(221));
+		Assert.Contains("ROOT catched message: BALL", World.Tap(219));
+		Assert.DoesNotContain("BALL", World.Tap(221));
 	}
 
 	[Fact]
@@ -46,7 +44,7 @@ public class TouchTests
 		bell.clip = new AnimationClip { name = "ring", length = 1 };
 		bell.tag = "BELL";
 		bell.gameObject.AddComponent<TouchObjectTag>();
-		Assert.Contains("ROOT catched message: BELL", Tap(-200));
+		Assert.Contains("ROOT catched message: BELL", World.Tap(-200));
 		Assert.False(bell.isPlaying);
 		World.Say("BELL-RUN");
 		Assert.True(bell.isPlaying);
@@ -75,23 +73,23 @@ public class TouchTests
 		Resources.Register("off", ResourceManager.createSprite("interface", "num-0"));
 		Resources.Register("on", ResourceManager.createSprite("interface", "num-1"));
 		ObjectButton button = World.Put<ObjectButton>("bg", 0);
-		Tap(0);
+		World.Tap(0);
 		Assert.True(button.isPressed());
 		Assert.Equal("1", World.Shown(button).Replace("bg", ""));
-		Tap(0);
+		World.Tap(0);
 		Assert.Equal("0", World.Shown(button).Replace("bg", ""));
 
 		ObjectButtonSprite light = World.Put<ObjectButtonSprite>("num-0", 300);
 		light.stateNames = new[] { "num-0.png", "num-1.png" };
 		light.onTapMessage = "LIGHT";
-		Assert.Contains("ROOT catched message: LIGHT", Tap(300));
+		Assert.Contains("ROOT catched message: LIGHT", World.Tap(300));
 		Assert.Equal("1", World.Shown(light));
 		World.Say("LIGHT-OFF");
 		Assert.Equal("0", World.Shown(light));
 		World.Say("LIGHT-ON");
 		Assert.Equal("1", World.Shown(light));
 		light.enabled = false;
-		Tap(300);
+		World.Tap(300);
 		Assert.Equal("1", World.Shown(light));
 	}
 
@@ -127,12 +125,12 @@ public class TouchTests
 		switcher.switchOnTap = true;
 		Assert.Equal("223333322111223333", Run(loop, 18));
 		Assert.Equal("3", World.Shown(oneWay));
-		Assert.Contains("ROOT catched message: FLIP", Tap(0));
+		Assert.Contains("ROOT catched message: FLIP", World.Tap(0));
 		Assert.Equal("2", World.Shown(tapped));
 		Assert.Contains("ROOT catched message: FLIP", World.Output(() => World.Say("GO")));
 		Assert.Equal("2", World.Shown(told));
-		Tap(300);
-		Tap(300);
+		World.Tap(300);
+		World.Tap(300);
 		Assert.Equal("3333333333", Run(switcher, 10));
 	}
 
@@ -166,9 +164,9 @@ public class TouchTests
 		Assert.Equal(new Vector2(64, 32), slide.getSize());
 		Assert.Single(GameObject.FindObjectsOfType(typeof(SpriteTextureMap2D)), s => ((SpriteTextureMap2D)s).getPictureName() == "slide1");
 
-		Tap(-200);
+		World.Tap(-200);
 		Assert.Equal("bg1bg2bg2bg3bg3bg3bg2bg2bg1bg1bg1", Run(slider, 11));
-		Tap(200);
+		World.Tap(200);
 		Assert.True(Host.FramesUntil(() => atlasSlider.GetComponentsInChildren<SpriteTextureMap2D>()[1].getPictureName() == "slide2", 1));
 	}
 
@@ -187,10 +185,10 @@ public class TouchTests
 		Host.Frame();
 		Func<string, Animation> slide = name => GameObject.Find(name + "(Clone)")?.animation;
 		Assert.False(slide("show1").isPlaying);
-		Tap(0);
+		World.Tap(0);
 		Assert.True(slide("show1").isPlaying);
 		Assert.True(Host.FramesUntil(() => !slide("show1").isPlaying));
-		Tap(0);
+		World.Tap(0);
 		Assert.True(slide("show2").isPlaying);
 		Assert.True(Host.FramesUntil(() => slide("show2") == null && slide("show1").isPlaying));
 	}
@@ -223,7 +221,7 @@ public class TouchTests
 		animator.onFinishMessage = "WAVED";
 		animator.messageToStart = "WAVE";
 		animator.frontAndBack = true;
-		Tap(0);
+		World.Tap(0);
 		Assert.True(wave.isPlaying);
 		Assert.Contains("ROOT catched message: WAVED", World.Output(() => Host.FramesUntil(() => false, 0.5f)));
 		World.Say("WAVE");

@@ -56,6 +56,12 @@ static class World
 		return PUBLIC.pageResult.GetComponentsInChildren<SpriteTextureMap2D>().Select(s => s.getPictureName()).Single(p => p.StartsWith("stars-"));
 	}
 
+	// A tap at (x, y) in the world; what it logged.
+	public static string Tap(float x, float y = 200)
+	{
+		return Output(() => Program.Tap(new Vector3(x, y, 0)));
+	}
+
 	public static void Say(string message)
 	{
 		PUBLIC.ROOT.transform.SendMessage("MessageManager", message);
