@@ -161,6 +161,12 @@ public class ObjectSlider : TouchObject {
 		{
 			dir=-1;
 		}
+		
+		if(slideNum<=1)
+		if(dir<0)
+		{
+			dir=1;
+		}
 			
 		if(slideNum<=1)
 		if(!loop)

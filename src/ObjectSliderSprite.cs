@@ -162,6 +162,12 @@ public class ObjectSliderSprite : TouchObject {
 		{
 			dir=-1;
 		}
+		
+		if(slideNum<=1)
+		if(dir<0)
+		{
+			dir=1;
+		}
 			
 		if(slideNum<=1)
 		if(!loop)

@@ -152,6 +152,7 @@ public class TouchTests
 		atlasSlider.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
 		atlasSlider.slideName = "slide";
 		atlasSlider.slideCount = 3;
+		atlasSlider.switchOnTap = true;
 		GameObject placeholder = ResourceManager.createSprite("interface", "num-0");
 		placeholder.renderer.sharedMaterial = atlasSlider.renderer.sharedMaterial;
 		placeholder.transform.parent = atlasSlider.transform;
@@ -166,8 +167,14 @@ public class TouchTests
 
 		World.Tap(-200);
 		Assert.Equal("bg1bg2bg2bg3bg3bg3bg2bg2bg1bg1bg1", Run(slider, 11));
-		World.Tap(200);
-		Assert.True(Host.FramesUntil(() => atlasSlider.GetComponentsInChildren<SpriteTextureMap2D>()[1].getPictureName() == "slide2", 1));
+		slider.loop = true;
+		World.Tap(-200);
+		Assert.Equal("bg1bg2bg2bg3bg3bg3bg2bg2bg1bg1bg2bg2bg3", Run(slider, 13));
+		Assert.Equal("232123", string.Concat(Enumerable.Range(0, 6).Select(i =>
+		{
+			World.Tap(200);
+			return atlasSlider.GetComponentsInChildren<SpriteTextureMap2D>()[1].getPictureName().Substring(5);
+		})));
 	}
 
 	[Fact]
