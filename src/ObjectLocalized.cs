@@ -3,6 +3,7 @@ using UnityEngine;
 public class ObjectLocalized : ObjBase {
 
 	private string language=string.Empty;
+	private string picture;
 	
 	// Use this for initialization
 	void Start () {
@@ -26,8 +27,11 @@ public class ObjectLocalized : ObjBase {
 		SpriteTextureMap2D spr=gameObject.GetComponent<SpriteTextureMap2D>();
 		if(spr!=null)
 		{
-			string pic=spr.getPictureName().Split('.')[0];
-			spr.setPictureName(pic + PUBLIC.getLocalSuffix() + ".png");
+			if(picture==null)
+			{
+				picture=spr.getPictureName().Split('.')[0];
+			}
+			spr.setPictureName(picture + PUBLIC.getLocalSuffix() + ".png");
 		}
 	}
 }

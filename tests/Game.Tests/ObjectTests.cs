@@ -246,5 +246,9 @@ public class ObjectTests
 		sign.renderer.enabled = true;
 		Host.Frame();
 		Assert.Equal("button-menu-ru.png", sign.getPictureName());
+		World.Say("ENGLISH");
+		Assert.Equal("button-menu.png", sign.getPictureName());
+		World.Say("RUSSIAN");
+		Assert.Equal("button-menu-ru.png", sign.getPictureName());
 	}
 }
