@@ -54,7 +54,7 @@ public class ObjectExplosion : TouchObject
 		}
 		else
 		{
-			gb = gameObject;
+			obj = gameObject;
 		}
 		
 		return obj;

@@ -39,6 +39,14 @@ public class ObjectTests
 		Host.Frame();
 		Assert.Equal(4, Count<ObjectFall>());
 		Assert.True(mine == null);
+
+		// No prefab of that name: the pieces are copies of the object itself.
+		ObjectExplosion dud = World.Put<ObjectExplosion>("num-4", -200);
+		dud.pieceName = "none";
+		dud.pieceNumber = 3;
+		World.Tap(-200);
+		Assert.True(dud == null);
+		Assert.Equal(3, GameObject.FindObjectsOfType(typeof(ObjectExplosion)).Count(e => ((ObjectExplosion)e).GetComponent<ObjectFall>()));
 	}
 
 	[Fact]
