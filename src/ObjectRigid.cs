@@ -11,7 +11,7 @@ public class ObjectRigid : TouchObject {
 	{
 		if(dTime>=delayAnimation)
 		{
-			rigidbody.AddTorque(0,0,100);
+			rigidbody.AddTorque(0,0,torqueForce);
 			dTime=0;
 			print("rigid torqued");
 		}

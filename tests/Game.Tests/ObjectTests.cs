@@ -146,6 +146,7 @@ public class ObjectTests
 		ObjectFallZ sink = World.Put<ObjectFallZ>("num-3", 200);
 		sink.lifeTime = 1;
 		ObjectRigid rigid = World.Put<ObjectRigid>("num-4", 0, -300);
+		rigid.torqueForce = 50;
 		Input.mousePosition = new Vector3(-300 + 512, 200 + 384, 0);
 		Input.mouseButton = true;
 		Run(0.3f);
@@ -156,7 +157,7 @@ public class ObjectTests
 
 		Input.mousePosition = new Vector3(512, -300 + 384, 0);
 		Run(0.3f);
-		Assert.True(rigid.rigidbody.angularVelocity.z > 0);
+		Assert.InRange(rigid.rigidbody.angularVelocity.z, 10, 50 * 0.3f);
 		Input.mouseButton = false;
 		Host.Frame();
 		World.Tap(200);
