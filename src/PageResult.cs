@@ -18,7 +18,7 @@ public class PageResult : ObjBase
 		
 		int stars = System.Array.IndexOf(results, result);
 		
-		buttonsPanel = ResourceManager.createButtonsPanel(stars, RESULTS.isPassed(PUBLIC.level));
+		buttonsPanel = ResourceManager.createButtonsPanel(stars, RESULTS.isPassed(PUBLIC.game.level));
 		timeNumber = ResourceManager.createSpriteNumber2D(time, "num-");
 		
 		place(buttonsPanel, 0);

@@ -92,6 +92,19 @@ public class LevelTests
 		Assert.False(World.Button("MORE").isFrozen());
 		Program.Tap(World.Button("MORE").transform.position);
 		Assert.Equal(new[] { 1 }, World.loaded);
+
+		// Level 1, which MORE started, passed; level 28, never passed, broken by the Menu key before
+		// GAME-READY: Next stays greyed.
+		RESULTS.Add(PUBLIC.level, 3);
+		World.Empty();
+		Program.Scene(28);
+		Camera.main.transform.position = new Vector3(0, 768, -100);
+		Time.time += 60;
+		Host.Frame();
+		Input.keysDown.Add(KeyCode.Menu);
+		Host.Frame();
+		Assert.Equal("stars-0.png", World.Stars());
+		Assert.True(World.Button("MORE").isFrozen());
 	}
 
 	[Fact]
