@@ -151,7 +151,11 @@ public class ObjectExplosionSprite : TouchObject
 	{
 		Debug.Log( name +" was collided by " +collision.collider.name );
 
-		if( explodeOnCollide && !toKill ) activateOnTap();
+		if( explodeOnCollide && !toKill )
+		{
+			isCollided = true;
+			activateOnTap();
+		}
 	}
 	
 	//----------------------------------------------------
@@ -159,7 +163,11 @@ public class ObjectExplosionSprite : TouchObject
 	{
 		Debug.Log( name +" was collided by " +collider.name );
 		
-		if( explodeOnCollide && !toKill ) activateOnTap();
+		if( explodeOnCollide && !toKill )
+		{
+			isCollided = true;
+			activateOnTap();
+		}
 	}
 
 	
@@ -192,7 +200,7 @@ public class ObjectExplosionSprite : TouchObject
 	//----------------------------------------------------
 	protected override void onTapAction()
 	{
-		if( explodeOnTap && !toKill )
+		if( (explodeOnTap || isCollided) && !toKill )
 		{
 			explode( transform.position );
 		}

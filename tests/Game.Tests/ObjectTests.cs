@@ -75,6 +75,7 @@ public class ObjectTests
 		{
 			ObjectExplosionSprite other = World.Put<ObjectExplosionSprite>("num-2", 200);
 			other.startMessage = "BANG";
+			other.explodeOnTap = false;
 			start(other);
 			Host.Frame();
 			Assert.True(other == null);
