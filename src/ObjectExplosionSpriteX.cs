@@ -53,7 +53,7 @@ public class ObjectExplosionSpriteX : TouchObject
 		obj.AddComponent<SpriteTextureMap2D>();
 
 		int num = id;
-		if( num < 0 || num > pieceNTo ) num = (int)Mathf.Round(Random.Range( pieceNFrom, pieceNTo ));
+		if( num < 0 || num > pieceNTo ) num = (int)Mathf.Round(Random.Range( pieceNFrom, pieceNTo +1 ));
 
 		string strNum = string.Empty;
 		if( pieceNFrom >= 0 && pieceNTo >= 0 ) strNum = num.ToString();

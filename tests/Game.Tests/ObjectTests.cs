@@ -55,14 +55,16 @@ public class ObjectTests
 		World.Level(21);
 		ObjectExplosionSprite crash = World.Put<ObjectExplosionSprite>("num-1", 0);
 		crash.pieceName = "numWhite-";
+		crash.pieceNFrom = 8;
 		crash.pieceNTo = 9;
-		crash.pieceNumber = 4;
+		crash.pieceNumber = 20;
 		crash.crashSpriteName = "stars-0";
 		crash.onTapMessage = "CRASH";
 		crash.gameObject.AddComponent<AudioSource>().clip = new AudioClip { length = 0.5f };
 		Assert.Contains("ROOT catched message: CRASH", World.Tap(0));
 		Assert.False(crash.renderer.enabled || crash.collider.enabled);
-		Assert.Equal(4, PUBLIC.game.GetComponentsInChildren<ObjectFallSimple>().Length);
+		Assert.Equal(20, PUBLIC.game.GetComponentsInChildren<ObjectFallSimple>().Length);
+		Assert.Contains(PUBLIC.game.GetComponentsInChildren<SpriteTextureMap2D>(), s => s.getPictureName() == "numWhite-9.png");
 		Assert.Contains(PUBLIC.ROOT.GetComponentsInChildren<SpriteTextureMap2D>(), s => s.getPictureName() == "stars-0.png");
 		Assert.True(crash.audio.isPlaying);
 		Run(0.6f);
@@ -88,14 +90,15 @@ public class ObjectTests
 		World.Level(22);
 		ObjectExplosionSpriteX blast = World.Put<ObjectExplosionSpriteX>("num-1", 0);
 		blast.pieceName = "numBrown-";
+		blast.pieceNFrom = 8;
 		blast.pieceNTo = 9;
-		blast.pieceNumber = 3;
+		blast.pieceNumber = 20;
 		World.Tap(0);
 		Assert.True(blast == null);
 		ObjectFall[] pieces = ((ObjectFall[])GameObject.FindObjectsOfType(typeof(ObjectFall))).Where(p => p.name.Contains(" piece")).ToArray();
-		Assert.Equal(3, pieces.Length);
+		Assert.Equal(20, pieces.Length);
 		Assert.All(pieces, p => Assert.Equal(RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezePositionZ, p.rigidbody.constraints));
-		Assert.StartsWith("numBrown-", pieces[0].GetComponent<SpriteTextureMap2D>().getPictureName());
+		Assert.Contains(pieces, p => p.GetComponent<SpriteTextureMap2D>().getPictureName() == "numBrown-9.png");
 
 		ExplosionPiece expiring = new GameObject().AddComponent<ExplosionPiece>();
 		expiring.lifeTime = 0.5f;
