@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class TextureMapItem
 {
@@ -59,17 +60,17 @@ public class TextureMapItem
 		if (val != null) 
 		{
 			// Braces become spaces and the string is split on commas, so "{{2,4},{30,40}}" gives x
-			// 2, y 4, width 30 and height 40; float.Parse skips the spaces but follows the current
-			// culture.
+			// 2, y 4, width 30 and height 40; float.Parse skips the spaces and reads a point as the
+			// decimal separator whatever the culture.
 			string str = (string)val;
 			str = str.Replace('{',' ');
 			str = str.Replace('}',' ');
 			string [] strs = str.Split(',');
 			answer = new Rect(
-				float.Parse(strs[0]), 
-				float.Parse(strs[1]), 
-				float.Parse(strs[2]), 
-				float.Parse(strs[3]));
+				float.Parse(strs[0], CultureInfo.InvariantCulture), 
+				float.Parse(strs[1], CultureInfo.InvariantCulture), 
+				float.Parse(strs[2], CultureInfo.InvariantCulture), 
+				float.Parse(strs[3], CultureInfo.InvariantCulture));
 		}
 		
 		return answer;
@@ -88,8 +89,8 @@ public class TextureMapItem
 			str = str.Replace('}',' ');
 			string [] strs = str.Split(',');
 			answer = new Vector2(
-				float.Parse(strs[0]), 
-				float.Parse(strs[1]));
+				float.Parse(strs[0], CultureInfo.InvariantCulture), 
+				float.Parse(strs[1], CultureInfo.InvariantCulture));
 		}
 		
 		return answer;

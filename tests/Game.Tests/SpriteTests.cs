@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +52,12 @@ public class SpriteTests
 		Assert.Equal(new Rect(2, 4, 30, 40).ToString(), item.textureRect.ToString());
 		Assert.Equal(new Vector2(12, -3), item.spriteOffset);
 		Assert.True(item.textureRotated);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		item.init("c.png", new Hashtable { { "textureRect", "{{0.5,1},{2,3}}" }, { "spriteOffset", "{2.5,-0.5}" } });
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(new Rect(0.5f, 1, 2, 3).ToString(), item.textureRect.ToString());
+		Assert.Equal(new Vector2(2.5f, -0.5f), item.spriteOffset);
 		Assert.False(item.spriteTrimmed);
 		Assert.Throws<InvalidCastException>(() => item.init("b.png", new Hashtable { { "spriteTrimmed", "yes" } }));
 	}
