@@ -9,11 +9,20 @@ public class ObjectCloudSample : ObjBase
 	public float		sampleScale = 1;
 	public bool			useGravitation;
 	
-	private float		startTime = Time.time;
-	private float		dA = Random.Range( -0.1f, 0.1f );
-	private float		maxDX = Screen.width/2 +200;
-	private float		maxDY = Screen.height/2 +200;
+	private float		startTime;
+	private float		dA;
+	private float		maxDX;
+	private float		maxDY;
 	private float		mass = 0.01f;
+	
+	// The engine is not to be called from a constructor, so its values are taken here.
+	void Awake()
+	{
+		startTime = Time.time;
+		dA = Random.Range( -0.1f, 0.1f );
+		maxDX = Screen.width/2 +200;
+		maxDY = Screen.height/2 +200;
+	}
 	
 	void Start()
 	{
