@@ -18,7 +18,8 @@ class Camera2D : MonoBehaviour
 		
 		void Update()
 		{
-				SetUniform();
+				if(uniform)
+					SetUniform();
 		}
 		
 		void SetUniform()
