@@ -33,6 +33,7 @@ public class ObjectTarget : TouchObject {
 			{
 				isScaled=false;
 			}
+			isTouched=false;
 		}
 	}
 	
