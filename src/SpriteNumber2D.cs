@@ -86,10 +86,10 @@ public class SpriteNumber2D : MonoBehaviour
 			obj = updateDigit(0, 0);
 		} else 
 		{
-			for (int i=0; n>=Mathf.Pow(10,i); i++) 
+			for (int i=0; n>=System.Math.Pow(10,i); i++) 
 			{
-				float pow = Mathf.Pow(10, i+1);
-				float dgt = Mathf.Floor((n-Mathf.Floor(n/pow)*pow)/Mathf.Pow(10,i));
+				double pow = System.Math.Pow(10, i+1);
+				double dgt = System.Math.Floor((n-System.Math.Floor(n/pow)*pow)/System.Math.Pow(10,i));
 				
 				GameObject newObj = updateDigit(i, (int)dgt);
 				if (obj != null) 
