@@ -209,6 +209,7 @@ public class ObjectSlideShow : TouchObject {
 			if(mesh.mesh!=null)
 			{
 				mesh.mesh.Clear();
+				Destroy(mesh.mesh);
 			}
 		}
 		
