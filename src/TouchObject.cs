@@ -38,10 +38,9 @@ public class TouchObject : ObjBase
 		{
 			return;
 		}
-		string str = onTapMessage;
-		if (str != null && str.Length > 0)
+		if (onTapMessage != null && onTapMessage.Length > 0)
 		{
-			SendMessage (str);
+			SendMessage (onTapMessage);
 		}
 	}
 	//---------- callback
@@ -64,12 +63,12 @@ public class TouchObject : ObjBase
 			string currentTouchState = getTouchState ();
 			bool recoveredTouchState = false;
 
-			//---------------- judge which obkect is under finger or mouse
+			//---------------- judge which object is under finger or mouse
 
 			for (int ii = 0; ii < sortObjects.Length; ii++)
 			{
 				TouchObject touchObject = sortObjects [ii].GetComponent<TouchObject>();
-				if (!(touchObject == null) && !touchObject.frozen && (touchObject.renderer == null || touchObject.renderer.enabled) && touchObject.isTouchedBy (currentTouchPoint))
+				if (touchObject != null && !touchObject.frozen && (touchObject.renderer == null || touchObject.renderer.enabled) && touchObject.isTouchedBy (currentTouchPoint))
 				{
 					if (lastTouchObject != null && touchObject.gameObject.GetInstanceID () == lastTouchObject.GetInstanceID ())
 					{
@@ -90,8 +89,8 @@ public class TouchObject : ObjBase
 			}
 			if (lastTouchObject != null)
 			{
-				Vector2 vector3 = (Vector2)lastTouchPoint - (Vector2)currentTouchPoint;
-				if (vector3.magnitude > 0.0f && vector3.magnitude < Screen.width * 2)
+				Vector2 touchShift = lastTouchPoint - (Vector2)currentTouchPoint;
+				if (touchShift.magnitude > 0.0f && touchShift.magnitude < Screen.width * 2)
 				{
 					recoveredTouchState = true;
 					detectObject = lastTouchObject;
@@ -100,14 +99,14 @@ public class TouchObject : ObjBase
 			if (detectObject != null)
 			{
 				TouchObject[] components = detectObject.GetComponents<TouchObject>();
-				for (int index2 = 0; index2 < components.Length; ++index2)
+				for (int i = 0; i < components.Length; ++i)
 				{
-					if (!components [index2].frozen)
+					if (!components [i].frozen)
 					{
-						components [index2].onTouchAction ();
+						components [i].onTouchAction ();
 						if (recoveredTouchState)
 						{
-							components [index2].onSlideAction ();
+							components [i].onSlideAction ();
 						}
 					}
 				}
@@ -160,8 +159,8 @@ public class TouchObject : ObjBase
 	}
 	public static Vector3 screenToWorld3 (Vector3 screenXY)
 	{
-		float num = Mathf.Max (1f, Camera.main.orthographicSize * 2f / Screen.height);
-		return new Vector3 (screenXY.x * num, screenXY.y * num, screenXY.z);
+		float zoom = Mathf.Max (1f, Camera.main.orthographicSize * 2f / Screen.height);
+		return new Vector3 (screenXY.x * zoom, screenXY.y * zoom, screenXY.z);
 	}
 	public static float screenToWorldX (float screenX)
 	{
@@ -195,37 +194,37 @@ public class TouchObject : ObjBase
 	public bool isTouchedBy (Vector2 point)
 	{
 		bool detection = false;
-		Vector3 pos = base.transform.position;
+		Vector3 pos = transform.position;
 		float size = screenToWorldX (25f);
-		BoxCollider boxCollider = base.gameObject.GetComponent<BoxCollider>();
+		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
 		if (boxCollider != null)
 		{
 			Rect rect = new Rect (pos.x + boxCollider.center.x - boxCollider.size.x / 2f, pos.y + boxCollider.center.y - boxCollider.size.y / 2f, boxCollider.size.x, boxCollider.size.y);
 
 			if (rect.width < 50f)
 			{
-				float num = (rect.xMin + rect.xMax) / 2f;
-				rect.xMin = num - size;
-				rect.xMax = num + size;
+				float centerX = (rect.xMin + rect.xMax) / 2f;
+				rect.xMin = centerX - size;
+				rect.xMax = centerX + size;
 			}
 			if (rect.height < 50f)
 			{
-				float num2 = (rect.yMin + rect.yMax) / 2f;
-				rect.yMin = num2 - size;
-				rect.yMax = num2 + size;
+				float centerY = (rect.yMin + rect.yMax) / 2f;
+				rect.yMin = centerY - size;
+				rect.yMax = centerY + size;
 			}
 			if (point.x >= rect.xMin && point.x <= rect.xMax && point.y >= rect.yMin && point.y <= rect.yMax)
 			{
 				detection = true;
 			}
 		}
-		SphereCollider sphereCollider = base.gameObject.GetComponent<SphereCollider>();
+		SphereCollider sphereCollider = gameObject.GetComponent<SphereCollider>();
 		if (sphereCollider != null)
 		{
 			sphereCollider.radius = Mathf.Max (sphereCollider.radius, screenToWorldX (20f));
-			Vector2 a = (Vector2)(pos + sphereCollider.center);
-			float num3 = (point - a).magnitude;
-			if (num3 <= sphereCollider.radius)
+			Vector2 center = pos + sphereCollider.center;
+			float distance = (point - center).magnitude;
+			if (distance <= sphereCollider.radius)
 			{
 				detection = true;
 			}
@@ -255,13 +254,13 @@ public class TouchObjectTag : TouchObject
 	}
 	protected override void onTapAction ()
 	{
-		SendMessage (base.tag);
+		SendMessage (tag);
 	}
 
 
 	protected override void CatchMessage (string message)
 	{
-		if (message == base.tag + "-RUN")
+		if (message == tag + "-RUN")
 		{
 			animation.Play ();
 		}
