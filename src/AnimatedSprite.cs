@@ -138,11 +138,7 @@ public class AnimatedSprite : TouchObject
 	
 	public bool isPlaying()
 	{
-		bool tmp = false;
-		if(dir != 0)
-			tmp = true;
-		
-		return tmp;
+		return dir != 0;
 	}
 
 }

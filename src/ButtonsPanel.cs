@@ -15,14 +15,12 @@ public class ButtonsPanel : MonoBehaviour
 		buttonReplay = ResourceManager.createButton("interface", "button-replay", "REPLAY");
 		buttonMenu = ResourceManager.createButton("interface", "button-menu", "MENU");
 		
-		Transform buttonNextT = buttonNext.transform;
-		
 		stars.transform.parent = transform;
 		buttonMenu.transform.parent = transform;
 		buttonReplay.transform.parent = transform;
 		
 		
-		buttonNextT.parent = transform;
+		buttonNext.transform.parent = transform;
 		
 		
 		Vector3 pos = transform.position;

@@ -81,14 +81,12 @@ public class GAME : ObjBase
 	
 	private void delCamera(int pgNum)
 	{	
-		GameObject tmp1 = GameObject.Find("Camera" + PUBLIC.getSuffix(pgNum));
+		GameObject[] cameras = GameObject.FindGameObjectsWithTag("MainCamera");
 		
-		GameObject[] tmp = GameObject.FindGameObjectsWithTag("MainCamera");
-		
-		if(tmp != null)
-		for(int i = 0; i < tmp.Length; i++)
+		if(cameras != null)
+		for(int i = 0; i < cameras.Length; i++)
 		{
-			GameObject obj = tmp[i];
+			GameObject obj = cameras[i];
 			
 			Debug.LogWarning("Camera " + obj.name + " id=" + obj.GetInstanceID() +  " was found");
 			

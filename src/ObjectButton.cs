@@ -55,12 +55,7 @@ public class ObjectButton : TouchObject
 
 	public bool isPressed(){
 		
-		bool tmp = false;
-		
-		if(stateNum > 0)
-			tmp = true;
-		
-		return tmp;
+		return stateNum > 0;
 	}
 
 	private void deleteState(GameObject obj)

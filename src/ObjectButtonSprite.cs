@@ -36,12 +36,7 @@ public class ObjectButtonSprite : TouchObject
 
 	public bool isPressed(){
 		
-		bool tmp = false;
-		
-		if(stateNum > 0)
-			tmp = true;
-		
-		return tmp;
+		return stateNum > 0;
 	}
 
 	protected override void CatchMessage(string message)

@@ -38,8 +38,7 @@ public class ObjectExplosion : TouchObject
 	//----------------------------------------------------
 	Transform getParent()
 	{
-		Transform res = transform.root;
-		return res;
+		return transform.root;
 	}
 	
 	//----------------------------------------------------

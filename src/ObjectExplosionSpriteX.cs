@@ -79,9 +79,6 @@ public class ObjectExplosionSpriteX : TouchObject
 
 		if( spr != null && itm != null)
 		{
-			Vector2 t1 = itm.spriteSize;
-			Vector2 t2 = itm.spriteSourceSize;
-			
 			spr.setZeroOffset( new Vector2( itm.spriteOffset.x /itm.spriteSize.x, itm.spriteOffset.y /itm.spriteSize.y ));
 			Vector3 pos = spr.transform.position;
 			spr.transform.position = pos +(Vector3)itm.spriteOffset;

@@ -74,8 +74,7 @@ public class ObjectStates : ObjBase {
 	private GameObject getState(string stateName)
 	{
 		GameObject obj=null;
-		string spriteName=stateName;		
-		GameObject spritePrefab=Resources.Load(spriteName) as GameObject;
+		GameObject spritePrefab=Resources.Load(stateName) as GameObject;
 		if(spritePrefab!=null)
 		{								
 			obj=Instantiate(spritePrefab,transform.position,transform.rotation) as GameObject;						
