@@ -32,13 +32,13 @@ class Camera2D : MonoBehaviour
 	
 		public static float getViewSize()
 		{
-				float screenProp = (float) Screen.width / (float) Screen.height;
-				float viewProp = (float) targetWidth / (float) targetHeight;
+				float screenProp = (float) Screen.width / Screen.height;
+				float viewProp = (float) targetWidth / targetHeight;
 
 				float viewSize = Mathf.Max(targetHeight, targetWidth) / 2f;
 
 				if(screenProp >= viewProp)
-						viewSize = 0.5f * (float) targetWidth / screenProp;
+						viewSize = 0.5f * targetWidth / screenProp;
 				
 				if(screenProp == 640.0f / 960.0f || screenProp == 480.0f / 320.0f)
 					viewSize = 320.0f;

@@ -64,7 +64,7 @@ public class ObjectExplosion : TouchObject
 	{
 		for(int i = 0; i < pieceNumber; i++)
 		{
-			Vector3 pos = new Vector3((float)Random.Range(-100,100), (float)Random.Range(-100,100), 0);
+			Vector3 pos = new Vector3(Random.Range(-100,100), Random.Range(-100,100), 0);
 			Vector3 newPos = srcPos +pos.normalized *Random.Range(5,40);
 			Quaternion q = Random.rotation;
 			q.x = 0; q.y = 0;

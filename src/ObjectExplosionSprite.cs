@@ -112,7 +112,7 @@ public class ObjectExplosionSprite : TouchObject
 			}
 			else
 			{
-				pos = new Vector3((float)Random.Range(-100,100), (float)Random.Range(-100,100), 0);
+				pos = new Vector3(Random.Range(-100,100), Random.Range(-100,100), 0);
 				newPos = srcPos +pos.normalized *Random.Range(5,40);
 				q = Random.rotation;
 				q.x = 0; q.y = 0;
@@ -140,7 +140,7 @@ public class ObjectExplosionSprite : TouchObject
 		SpriteTextureMap2D tex = obj.GetComponent<SpriteTextureMap2D>();
 		if( tex != null )
 		{
-			v = (Vector3)tex.getOffset();
+			v = tex.getOffset();
 		}
 		
 		return v;

@@ -97,7 +97,7 @@ public class ObjectExplosionSpriteX : TouchObject
 		SpriteTextureMap2D tex = obj.GetComponent<SpriteTextureMap2D>();
 		if( tex != null )
 		{
-			v = (Vector3)tex.getOffset();
+			v = tex.getOffset();
 		}
 		
 		return v;
@@ -122,7 +122,7 @@ public class ObjectExplosionSpriteX : TouchObject
 			GameObject obj = getPiece(dir);
 			obj.AddComponent<ObjectFall>();
 			
-			pos = new Vector3((float)Random.Range(-100,100), (float)Random.Range(-100,100), 0);
+			pos = new Vector3(Random.Range(-100,100), Random.Range(-100,100), 0);
 
 			if( !startFromCenter )
 			{

@@ -37,7 +37,7 @@ public class ObjectFade : TouchObject
 	{
 		if( da == 0 && isOn )
 		{
-			Shader s = (Shader)Shader.Find( "Unlit/Transparent Extra" );
+			Shader s = Shader.Find( "Unlit/Transparent Extra" );
 			Material m = new Material( s );
 			m.mainTexture = renderer.material.mainTexture;
 			renderer.material = m;

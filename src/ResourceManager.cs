@@ -116,7 +116,7 @@ public class ResourceManager : MonoBehaviour
 		gobj.renderer.sharedMaterial = mat;
 		
 		gobj.AddComponent<SpriteTextureMap2D>();
-		SpriteTextureMap2D sp = (SpriteTextureMap2D)gobj.GetComponent<SpriteTextureMap2D>();
+		SpriteTextureMap2D sp = gobj.GetComponent<SpriteTextureMap2D>();
 		sp.setPictureName(picName);
 		
 		return gobj;
