@@ -287,9 +287,9 @@ public class GAME : ObjBase
 	{
 		BroadcastMessage("freeze");
 		
-		Rigidbody[] bodys = GetComponentsInChildren<Rigidbody>();
+		Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
 		
-		foreach(Rigidbody b in bodys){
+		foreach(Rigidbody b in bodies){
 			if(b != null)
 				b.Sleep();
 		}
@@ -299,9 +299,9 @@ public class GAME : ObjBase
 	{
 		BroadcastMessage("unfreeze");
 		
-		Rigidbody[] bodys = GetComponentsInChildren<Rigidbody>();
+		Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
 		
-		foreach(Rigidbody b in bodys){
+		foreach(Rigidbody b in bodies){
 			if(b != null)
 				b.WakeUp();
 		}

@@ -24,7 +24,7 @@ public class ObjectAnimator : TouchObject
 	
 	private bool turnOn = false;
 	
-	private bool fisrtPlay = true;
+	private bool firstPlay = true;
 	
 	private void Awake()
 	{
@@ -62,7 +62,7 @@ public class ObjectAnimator : TouchObject
 		
 		if(dTime >= delayAnimation){
 			
-			if(frontAndBack && !fisrtPlay){
+			if(frontAndBack && !firstPlay){
 				AnimationState currState = animation[clipName];
 				
 				currState.speed *= -1;
@@ -73,7 +73,7 @@ public class ObjectAnimator : TouchObject
 			
 			print(animation[clipName].time + " " + animation[clipName].speed);
 			
-			fisrtPlay = false;
+			firstPlay = false;
 			startPlay();
 		}
 		

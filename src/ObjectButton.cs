@@ -42,11 +42,11 @@ public class ObjectButton : TouchObject
 		
 		string stateName = stateNames[n];
 		
-		GameObject state = Resources.Load(stateName) as GameObject;
+		GameObject prefab = Resources.Load(stateName) as GameObject;
 		
-		if(state != null){
+		if(prefab != null){
 			
-			newState = Instantiate(state, transform.position, transform.rotation) as GameObject;
+			newState = Instantiate(prefab, transform.position, transform.rotation) as GameObject;
 			newState.transform.parent = gameObject.transform;
 		}
 	

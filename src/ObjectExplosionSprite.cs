@@ -93,18 +93,18 @@ public class ObjectExplosionSprite : TouchObject
 			Vector3 newPos = srcPos;
 			Quaternion q = transform.rotation;
 			float pScale = pieceScale;
-			int dir = -1;
+			int id = -1;
 
 			if( startFromCenter )
 			{
-				dir = i;
+				id = i;
 			}
 
-			GameObject obj = getPiece(dir);
+			GameObject obj = getPiece(id);
 			ObjectFallSimple sm = obj.AddComponent<ObjectFallSimple>();
 
 
-			if( startFromCenter && dir <= pieceNTo )
+			if( startFromCenter && id <= pieceNTo )
 			{
 				Vector2 v = getSprVector(obj);
 				v = v.normalized;

@@ -112,14 +112,14 @@ public class ObjectExplosionSpriteX : TouchObject
 			Vector3 newPos = srcPos;
 			Quaternion q = transform.rotation;
 			float pScale = pieceScale;
-			int dir = -1;
+			int id = -1;
 			
 			if( startFromCenter )
 			{
-				dir = i;
+				id = i;
 			}
 
-			GameObject obj = getPiece(dir);
+			GameObject obj = getPiece(id);
 			obj.AddComponent<ObjectFall>();
 			
 			pos = new Vector3(Random.Range(-100,100), Random.Range(-100,100), 0);

@@ -47,18 +47,18 @@ public class ObjectStates : ObjBase {
 	
 	protected override void CatchMessage (string message)
 	{
-		string state=null;
+		string stateName=null;
 		for(int n=0;n<stateSwitchMessages.Length;n++)
 		{
 			if(stateSwitchMessages[n]==message)
 			{
-				state=stateNames[n];
+				stateName=stateNames[n];
 			}
 		}
 		
-		if(state!=null)
+		if(stateName!=null)
 		{
-			updateState(state);
+			updateState(stateName);
 		}
 	}
 	
