@@ -27,7 +27,7 @@ public class ROOT : MonoBehaviour
 		
 		// A start-level message carries its level after a hyphen: "MESSAGE_STARTLEVEL-3" becomes
 		// case "MESSAGE_STARTLEVEL" with val 3.
-		if (message.Contains("MESSAGE_STARTLEVEL-") == true) 
+		if (message.Contains("MESSAGE_STARTLEVEL-")) 
 		{
 			string[] strs = message.Split('-');
 			message = strs[0];
@@ -90,7 +90,7 @@ public class ROOT : MonoBehaviour
 		}}
 		// Only messages that no case handled reach this point; "PLAY" is dropped, and receivers
 		// are optional.
-		if ((((message != null) && (message != "PLAY"))))
+		if (message != null && message != "PLAY")
 		{
 			BroadcastMessage("CatchMessage", message, SendMessageOptions.DontRequireReceiver);
 		}

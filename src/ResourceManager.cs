@@ -69,7 +69,7 @@ public class ResourceManager : MonoBehaviour
 			{
 				Material _mat = matList[i] as Material;
 				// A cached material is reused only when its main texture's name equals matName.
-				if ((_mat != null) && ((_mat.mainTexture).name == matName))
+				if ((_mat != null) && (_mat.mainTexture.name == matName))
 				{
 					mat = _mat;
 				}
@@ -81,7 +81,7 @@ public class ResourceManager : MonoBehaviour
 			string folder = "materials/";
 			// A name containing '/' is loaded as a full Resources path; otherwise it is looked up
 			// under materials/.
-			if ((matName.Split('/').Length > 1)) 
+			if (matName.Split('/').Length > 1) 
 			{
 				folder = string.Empty;
 			}
@@ -162,7 +162,7 @@ public class ResourceManager : MonoBehaviour
 				GameObject newSpr = createSprite("interface", prefix+dgt.ToString());
 				if (spr != null) 
 				{
-					spr.transform.position = newSpr.transform.position+dir*(PUBLIC.getSpriteSize(newSpr)).x;
+					spr.transform.position = newSpr.transform.position+dir*PUBLIC.getSpriteSize(newSpr).x;
 					spr.transform.parent = newSpr.transform;
 				}
 				spr = newSpr;

@@ -94,7 +94,7 @@ public class SpriteNumber2D : MonoBehaviour
 				GameObject newObj = updateDigit(i, (int)dgt);
 				if (obj != null) 
 				{
-					obj.transform.position = newObj.transform.position+dir*(PUBLIC.getSpriteSize(newObj)).x;
+					obj.transform.position = newObj.transform.position+dir*PUBLIC.getSpriteSize(newObj).x;
 					obj.transform.parent = newObj.transform;
 				}
 				obj = newObj;

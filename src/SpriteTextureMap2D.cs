@@ -342,7 +342,7 @@ public class SpriteTextureMap2D : ObjBase
 		// before the picture can be found.
 		if ( renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.mainTexture != null ) 
 		{
-			atlasName =  (renderer.sharedMaterial.mainTexture).name;
+			atlasName = renderer.sharedMaterial.mainTexture.name;
 		}
 		
 		// Fetches the atlas again only when the texture name has changed.
