@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 19 to 22: Camera2D, BANNER, ObjBase and the start.
+// Camera2D, BANNER, ObjBase and the start.
 public class DeviceTests
 {
 	[Fact]

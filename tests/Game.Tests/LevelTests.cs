@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 5: a level, its HUD, the result page, ROOT's messages and level loading.
+// A level, its HUD, the result page, ROOT's messages and level loading.
 public class LevelTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 to 18: explosions, falling, fade and target, clouds and smoke, localized pictures.
+// Explosions, falling, fade and target, clouds and smoke, localized pictures.
 public class ObjectTests
 {
 	static void Run(float seconds) { Host.FramesUntil(() => false, seconds); }

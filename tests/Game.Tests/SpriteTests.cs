@@ -4,7 +4,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6 and 7: atlas sprites and numbers.
+// Atlas sprites and numbers.
 public class SpriteTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 to 13: touch, buttons, flipbooks, AnimationCaders, ObjectAnimator and ObjectStates.
+// Touch, buttons, flipbooks, AnimationCaders, ObjectAnimator and ObjectStates.
 public class TouchTests
 {
 	// What obj shows after each of n frames of dt.
