@@ -3,10 +3,10 @@ using UnityEngine;
 
 public class ObjectCloud : TouchObject
 {
-	public Vector2		size = Vector2.one;				// gaeneration sizes
+	public Vector2		size = Vector2.one;				// generation sizes
 	public float		particleMinScale = 1f;			// min particle size
 	public float		particleMaxScale = 1f;			// max particle size
-	public float		particleOscillationWidth;		// size of small area to oscilate around
+	public float		particleOscillationWidth;		// size of small area to oscillate around
 	public float		particleOscillationTime = 1f;
 	public float		particleMinRotation;
 	public float		particleMaxRotation;

@@ -47,7 +47,7 @@ public class TextureMapPlist
 			SpriteTextureMap2D sp = g.GetComponent<SpriteTextureMap2D>();
 			if (sp != null)
 			{
-				Debug.Log ("~~~" + sp.name);;
+				Debug.Log ("~~~" + sp.name);
 
 				TextureMapPlist texMap = sp.getTexMap ();
 				if (texMap != null)
